@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class MenuButton : Button
+{
+    public AudioClip audioClip;
+
+    private bool isHighlighted;
+
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+    }
+
+    public override void OnSelect(BaseEventData eventData)
+    {
+        base.OnSelect(eventData);
+        PlayButtonAudio();
+    }
+
+    private void PlayButtonAudio()
+    {
+        UiAudioController.PlayButtonSound();
+    }
+
+    private void Update()
+    {
+        bool flag = IsHighlighted();
+        if (flag != isHighlighted)
+        {
+            isHighlighted = flag;
+            if (isHighlighted)
+            {
+                PlayButtonAudio();
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class StandaloneInputModulev2 : StandaloneInputModule
+{
+    public GameObject GetHovered()
+    {
+        PointerEventData lastPointerEventData = GetLastPointerEventData(-1);
+        if (lastPointerEventData == null)
+        {
+            return null;
+        }
+        return lastPointerEventData.pointerCurrentRaycast.gameObject;
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+public class SingletonScriptableObject<T> : ScriptableObject where T : SingletonScriptableObject<T>
+{
+    private static T s_Instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (s_Instance == null)
+            {
+                T[] array = Resources.LoadAll<T>("");
+                s_Instance = default(T);
+                if (array != null && array.Length != 0)
+                {
+                    s_Instance = array[0];
+                }
+                if (s_Instance == null)
+                {
+                    throw new Exception("Instance of '" + typeof(T).Name + "' could not be found");
+                }
+            }
+            return s_Instance;
+        }
+    }
+}
