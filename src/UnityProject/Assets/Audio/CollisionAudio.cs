@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void Collision2DEvent(Collision2D collision);
+
 public class CollisionAudio : MonoBehaviour
 {
 	private void OnEnable()
