@@ -67,10 +67,12 @@ public class JobTests
         float width = controller.dropper.DropRootTransform.localScale.x;
         Assert.Equal((controller.playfieldWidth - width) / 2, controller.dropper.transform.position.x, 3);
 
+        player.Do("mouse 400 300");
         player.Do("click");
+        player.Wait(0.3f);
         Fruit fruit = Assert.Single(Play.Fruits);
-        Assert.False(controller.dropper.isActive);
-        player.Wait(1.5f);
+        Assert.False(fruit.contact || controller.dropper.isActive);
+        player.Wait(1.2f);
         Assert.True(fruit.contact);
         Assert.True(controller.dropper.isActive);
     }

@@ -236,7 +236,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine(message);
     }
 
@@ -271,8 +270,8 @@ namespace UnityEngine
     }
 
     public enum KeyCode { Escape = 27, Mouse0 = 323 }
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-    public enum FindObjectsSortMode { None, InstanceID }
+    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, Windowed }
+    public enum FindObjectsSortMode { None }
 
     public interface ISerializationCallbackReceiver
     {
