@@ -152,7 +152,7 @@ public class JobTests
         Assert.True(GameData.HasSavedGame());
         Assert.Contains("\nMain: [Continue] [New Game]", player.Do("look"));
         player.Do("press Continue");
-        player.Wait(0.1f);
+        player.Wait(1.5f);
 
         Assert.False(GameData.HasSavedGame());
         Assert.Equal(before, Playfield(player.Do("look")));
@@ -160,7 +160,7 @@ public class JobTests
         Assert.True(GameData.HasSavedGame());
     }
 
-    static string Playfield(string look) => Regex.Match(look, "HUD.*\nfruits:.*\n").Value;
+    static string Playfield(string look) => Regex.Match(look, "HUD.*\nfruits:.*\ndropper: [^;]*").Value;
 
     [Fact]
     public void Options_set_the_volume_and_window_mode_save_them_on_closing_and_the_next_start_applies_them()

@@ -101,6 +101,7 @@ public class GameController : MonoBehaviour
 						fruitResource.transform.localScale,
 						dropFlipped);
 		nextDropDisplay.SetNextDrop(nextFruitResource);
+		dropFruitWidth = fruitResource.transform.localScale.x;
 		canDrop = savedGame.canDrop;
 		if(!canDrop)
 			dropper.Drop();
