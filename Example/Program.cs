@@ -22,7 +22,7 @@ public static class Program
             {
                 Console.Write(player.Do(line));
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException)
             {
                 Console.WriteLine($"{line}: {e.Message}");
             }
