@@ -11,11 +11,11 @@ public class SingletonScriptableObject<T> : ScriptableObject where T : Singleton
         {
             if (s_Instance == null)
             {
-                T[] array = Resources.LoadAll<T>("");
+                T[] instances = Resources.LoadAll<T>("");
                 s_Instance = default(T);
-                if (array != null && array.Length != 0)
+                if (instances != null && instances.Length != 0)
                 {
-                    s_Instance = array[0];
+                    s_Instance = instances[0];
                 }
                 if (s_Instance == null)
                 {

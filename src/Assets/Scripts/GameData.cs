@@ -230,12 +230,12 @@ public class GameData
                     byte[] thumbnail = File.ReadAllBytes(file);
                     Texture2D loadedTexture = new Texture2D(2, 2);
                     loadedTexture.LoadImage(thumbnail);
-                    PlayedGame savedGame = SerializationUtility.DeserializeBinary<PlayedGame>(SteganographyUtility.DecodeSteganography(loadedTexture));
+                    PlayedGame playedGame = SerializationUtility.DeserializeBinary<PlayedGame>(SteganographyUtility.DecodeSteganography(loadedTexture));
 
-                    if (savedGame != null)
+                    if (playedGame != null)
                     {
-                        savedGame.thumbnail = loadedTexture;
-                        previousGames.Add(savedGame);
+                        playedGame.thumbnail = loadedTexture;
+                        previousGames.Add(playedGame);
                     }
                 }
 

@@ -9,12 +9,12 @@ public static class GameUtilities
             return 0;
         }
         level++;
-        int num = level * (level + 1) / 2;
+        int score = level * (level + 1) / 2;
         if (level < 3)
         {
-            num++;
+            score++;
         }
-        return num;
+        return score;
     }
 
     public static T NonRepeatingRandomElement<T>(this T[] elements)
@@ -29,11 +29,11 @@ public static class GameUtilities
         }
         if (elements.Length > 1)
         {
-            int num = Random.Range(1, elements.Length);
-            T result = elements[num];
-            elements[num] = elements[0];
-            elements[0] = result;
-            return result;
+            int index = Random.Range(1, elements.Length);
+            T element = elements[index];
+            elements[index] = elements[0];
+            elements[0] = element;
+            return element;
         }
         return default(T);
     }

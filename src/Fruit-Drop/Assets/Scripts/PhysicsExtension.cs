@@ -8,31 +8,31 @@ public class PhysicsExtension : MonoBehaviour
     {
         for (int i = 0; i < DropManager.PlayfieldDrops.Count; i++)
         {
-            Fruit rigidbody1 = DropManager.PlayfieldDrops[i];
+            Fruit fruit1 = DropManager.PlayfieldDrops[i];
 
-            if (rigidbody1 == null)
+            if (fruit1 == null)
             {
                 continue;
             }
 
             for (int j = i + 1; j < DropManager.PlayfieldDrops.Count; j++)
             {
-                Fruit rigidbody2 = DropManager.PlayfieldDrops[j];
+                Fruit fruit2 = DropManager.PlayfieldDrops[j];
 
-                if (rigidbody2 == null)
+                if (fruit2 == null)
                 {
                     continue;
                 }
 
-                Vector2 relative = rigidbody1.transform.position - rigidbody2.transform.position;
-                float radius = (rigidbody1.transform.localScale.x + rigidbody2.transform.localScale.x) / 2f;
+                Vector2 relative = fruit1.transform.position - fruit2.transform.position;
+                float radius = (fruit1.transform.localScale.x + fruit2.transform.localScale.x) / 2f;
                 
                 if (relative.magnitude < radius * 0.8f)
                 {
                     Vector2 force = relative.normalized * depenetrationForce;
                     
-                    rigidbody1.rigidbody.AddForce(force);
-                    rigidbody2.rigidbody.AddForce(-force);
+                    fruit1.rigidbody.AddForce(force);
+                    fruit2.rigidbody.AddForce(-force);
                 }
             }
         }

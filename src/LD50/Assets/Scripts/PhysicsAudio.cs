@@ -58,9 +58,9 @@ public class PhysicsAudio : MonoBehaviour
 
             if (collisionEvent.velocity.magnitude >= 2f)
             {
-                var cache = collisionEvent.collider1.GetComponent<Fruit>();
-                var fruit = collisionEvent.collider2.GetComponent<Fruit>();
-                var audioClip = cache != null && fruit != null ? dropCollision : wallCollision;
+                var fruit1 = collisionEvent.collider1.GetComponent<Fruit>();
+                var fruit2 = collisionEvent.collider2.GetComponent<Fruit>();
+                var audioClip = fruit1 != null && fruit2 != null ? dropCollision : wallCollision;
 
                 PlayCollisionAudio(audioClip);
             }

@@ -31,10 +31,10 @@ public class MenuButton : Button
 
     private void Update()
     {
-        bool flag = IsHighlighted();
-        if (flag != isHighlighted)
+        bool highlighted = IsHighlighted();
+        if (highlighted != isHighlighted)
         {
-            isHighlighted = flag;
+            isHighlighted = highlighted;
             if (isHighlighted)
             {
                 PlayButtonAudio();
