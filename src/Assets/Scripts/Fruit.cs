@@ -107,7 +107,7 @@ public class Fruit : MonoBehaviour
 		{
 			float angle = Vector3.SignedAngle(Vector2.up, points[i], Vector3.forward);
 			angle = Mathf.Round(angle/ step) * step;
-			Vector3 newPoint = Quaternion.Euler(0, 0, angle) * (Vector3)Vector2.up * 0.5f;
+			Vector3 newPoint = Quaternion.Euler(0, 0, angle) * Vector2.up * 0.5f;
 			points[i] = Vector2.Lerp(points[i], newPoint, 0.33f);
 		}
 		collider.points = points;

@@ -53,7 +53,7 @@ public class ParticleSystemManager : MonoBehaviour
 
                 emitParams.position = fruit.transform.position + randomDirection * fruit.transform.localScale.x * 0.8f;
                 emitParams.velocity = randomDirection * Random.Range(0, 10);
-                emitParams.startColor = (Color32)(fruit.particleColor * Random.Range(0.9f, 1.1f));
+                emitParams.startColor = fruit.particleColor * Random.Range(0.9f, 1.1f);
                 emitParams.startSize = Random.Range (0.05f, 0.2f);
 
                 instance.popParticleSystems.Emit(emitParams, 1);

@@ -10,6 +10,6 @@ public class TitleAnimation : MonoBehaviour
 
     private void Update()
     {
-        base.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(offset + Time.time * swaySpeed) * swayAmount);
+        transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(offset + Time.time * swaySpeed) * swayAmount);
     }
 }

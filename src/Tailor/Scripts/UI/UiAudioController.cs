@@ -23,7 +23,7 @@ public class UiAudioController : MonoBehaviour
 
     public static void PlayButtonSound()
     {
-        if (!(instance == null) && instance.buttonAudioCooldown <= 0f)
+        if (instance != null && instance.buttonAudioCooldown <= 0f)
         {
             instance.audioSource.PlayOneShot(instance.buttonAudio, instance.buttonAudioVolume);
             instance.buttonAudioCooldown = 0.1f;
