@@ -144,7 +144,9 @@ namespace UnityEngine.EventSystems
 
     public class PointerInputModule : BaseInputModule
     {
-        /// <summary>The mouse's (id -1) is over the UI object that the host points at, while it is shown.</summary>
+        public const int kMouseLeftId = -1;
+
+        /// <summary>The mouse's (id kMouseLeftId) is over the UI object that the host points at, while it is shown.</summary>
         protected PointerEventData GetLastPointerEventData(int id) => new PointerEventData(GetComponent<EventSystem>())
         {
             pointerCurrentRaycast = new RaycastResult { gameObject = Host.pointer != null && Host.pointer.activeInHierarchy ? Host.pointer : null },

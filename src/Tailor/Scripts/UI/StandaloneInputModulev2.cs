@@ -5,7 +5,7 @@ public class StandaloneInputModulev2 : StandaloneInputModule
 {
     public GameObject GetHovered()
     {
-        PointerEventData lastPointerEventData = GetLastPointerEventData(-1);
+        PointerEventData lastPointerEventData = GetLastPointerEventData(kMouseLeftId);
         if (lastPointerEventData == null)
         {
             return null;
