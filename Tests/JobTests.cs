@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>One test a job of the game (shared/JOBS.md), played through the scenes that Example/ builds.</summary>
+/// <summary>One test a job of the game, played through the scenes that Example/ builds.</summary>
 public class JobTests
 {
     [Fact]
