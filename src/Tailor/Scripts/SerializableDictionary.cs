@@ -52,7 +52,7 @@ public class SerializableDictionary<TKey, TValue> : ISerializationCallbackReceiv
         {
             keys.Add(entries[i].key);
         }
-        var list = (from g in keys.GroupBy((TKey x) => x)
+        var list = (from g in keys.GroupBy(x => x)
                     where g.Count() > 1
                     select new
                     {
